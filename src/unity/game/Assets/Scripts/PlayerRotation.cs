@@ -594,6 +594,7 @@ public class PlayerRotation : MonoBehaviour {
 				{
 					hit.collider.gameObject.SetActive(false);
 					SPlayerProperties.playerHealth = 1000;
+					currentHealth = 100;
 				}
 				else if(hit.collider.tag =="Tower" || hit.collider.tag =="HouseObject")
 				{

@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CharacterEnemyAI : MonoBehaviour {
+	[NonSerialized]
+	public static bool isCheckPointsClear = false;
+}
