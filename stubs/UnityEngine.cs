@@ -148,7 +148,10 @@ namespace UnityEngine
 		// As Unity's serializer does, the new component's public GUIStyle fields that are still null are created.
 		public T AddComponent<T>() where T : Component, new()
 		{
-			var c = new T { gameObject = this };
+			T c;
+			Screen.constructing = true;
+			try { c = new T { gameObject = this }; }
+			finally { Screen.constructing = false; }
 			foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(GUIStyle) && f.GetValue(c) == null))
 				f.SetValue(c, new GUIStyle());
 			components.Add(c);
@@ -306,9 +309,16 @@ namespace UnityEngine
 		}
 	}
 
+	// As in Unity, a component's constructor and field initializers may not ask for the screen's size.
 	public static class Screen
 	{
-		public static int width, height, sleepTimeout;
+		static int w, h;
+		internal static bool constructing;
+		public static int sleepTimeout;
+		public static int width { get => Size(w); set => w = value; }
+		public static int height { get => Size(h); set => h = value; }
+
+		static int Size(int size) => constructing ? throw new InvalidOperationException("the screen's size is not known in a component's constructor; ask in Start") : size;
 	}
 
 	public struct Rect

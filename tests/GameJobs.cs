@@ -65,6 +65,10 @@ public class GameJobs : Play
 		Frame();
 		Assert.Equal(40, Player.camera.fieldOfView);
 		Assert.False(Shows("scope"));
+		Press("aim");
+		Escape();
+		Press("restart");
+		Assert.False(Shows("scope"));
 	}
 
 	[Fact]
@@ -108,7 +112,8 @@ public class GameJobs : Play
 		Fire();
 		Assert.DoesNotContain("play: GunMachine Fire", Engine.log);
 		Press("gun");
-		Assert.Equal(new[] { false, false, false }, Shown);
+		Assert.Equal(new[] { false, true, false }, Shown);
+		Assert.Equal(Player.WEAPON_GUN, Player.SelWeapon);
 		Wait(4);
 		Press("machine");
 		Shoot(30);
@@ -160,6 +165,11 @@ public class GameJobs : Play
 		Assert.Contains("play: Soldier StandingGetHit", Engine.log);
 		Assert.Contains("play: Soldier Recovery_knocked_backward", Engine.log);
 		Assert.NotNull(GameObject.Find("Soldier"));
+		Wait(1);
+		Scenes.Target("Other", "Enemy1", 10, new Vector3(1, 2, 1)).AddComponent<Animation>();
+		Fire();
+		Assert.Contains("play: Other StandingGetHit", Engine.log);
+		Assert.DoesNotContain(Engine.log, e => e.Contains("Daying"));
 	}
 
 	[Fact]
@@ -211,6 +221,23 @@ public class GameJobs : Play
 		Fire();
 		Wait(0.5f);
 		Assert.Contains("gone: Apache(Clone)", Engine.log);
+	}
+
+	[Fact]
+	public void a_rocket_destroys_what_it_hit_while_the_next_flies()
+	{
+		Press("rocket");
+		while (Time.time % 1 != 0.75f)
+			Frame();
+		Fire();
+		Scenes.Target("Wall", "Tower", 10, new Vector3(1, 1, 1));
+		Wait(0.3125f);
+		Fire();
+		Assert.True(Shows("0/15"));
+		Wait(2);
+		Assert.Null(GameObject.Find("Soldier"));
+		Assert.NotNull(GameObject.Find("Wall"));
+		Assert.Equal(2, Engine.log.Count(e => e == "gone: Rocket(Clone)"));
 	}
 
 	[Theory]

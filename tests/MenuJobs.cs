@@ -11,6 +11,10 @@ public class MenuJobs : Play
 		Assert.Equal("True", PlayerPrefs.GetString("SoundOn"));
 		Assert.Equal(-1, Screen.sleepTimeout);
 		Assert.All(new[] { "title", "start", "musicOn", "soundOn", "more", "rate", "share" }, art => Assert.True(Shows(art), art));
+		Screen.width = 720;
+		Screen.height = 1280;
+		Frame();
+		Assert.Contains(("button", new Rect(720 * 0.36f, 1280 * 0.41f, 720 * 0.28f, 1280 * 0.13f), "start"), Engine.screen);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 [RequireComponent(typeof(CharacterController))]
 [Serializable]
@@ -28,6 +29,7 @@ public class PlayerRotation : MonoBehaviour {
 	public float speed = 0.8f; 
 	
 	public int enemyPower = 2;
+	private Dictionary<GameObject, int> enemyPowers = new Dictionary<GameObject, int>();
 	public int playerGunBurst = 30;
 	public int DplayerGunBurst = 8;
 	public int rlGunBurst = 1;
@@ -68,8 +70,8 @@ public class PlayerRotation : MonoBehaviour {
 	
 	
 	
-	private float SW = Screen.width;
-	private float SH = Screen.height;
+	private float SW;
+	private float SH;
 	public GUISkin guiSkin;
 	public GUIStyle texPause;
 	private Texture texFire;
@@ -110,6 +112,8 @@ public class PlayerRotation : MonoBehaviour {
 	public AnimationClip Die;
 
 	public virtual void Start () {
+		SW = Screen.width;
+		SH = Screen.height;
 		SelWeapon = WEAPON_TT;
 	
 		rectFire = new Rect(SW - SH*0.237f, SH - SH*0.9f, SH*0.216f, SH*0.216f);
@@ -128,6 +132,7 @@ public class PlayerRotation : MonoBehaviour {
 		guiSkin.customStyles[1].fontSize = (int)(SH*0.055f);
 		guiSkin.customStyles[2].fontSize = (int)(SW*0.05f);
 		isPause = false;
+		isSnipper = false;
 	}
 	
 	public virtual void loadResources () {
@@ -336,7 +341,7 @@ public class PlayerRotation : MonoBehaviour {
 			}
 			GUI.Label (new Rect (SH*0.14f ,SH*0.215f , SH*0.25f, SH*0.25f), counterRL+"/15",this.guiSkin.customStyles[0]);  
 			//------------------GUN
-			if (GUI.Button(new Rect(SH*0.02f, SH*0.302f, SH*0.23f, SH*0.116f), string.Empty, texSecGun))
+			if (GUI.Button(new Rect(SH*0.02f, SH*0.302f, SH*0.23f, SH*0.116f), string.Empty, texSecGun) && Time.time > timeReload)
 			{    
 				SelWeapon = WEAPON_GUN;
 				changeWeapon();
@@ -344,7 +349,7 @@ public class PlayerRotation : MonoBehaviour {
 			GUI.Label (new Rect (SH*0.095f, SH*0.385f, SH*0.25f, SH*0.25f), playerGunBurst+"/"+countReload,this.guiSkin.customStyles[0]);
 			
 			//---------------------3DEF
-			if (GUI.Button(new Rect(SH*0.02f, SH*0.472f, SH*0.23f , SH*0.116f), string.Empty, texDifGun))
+			if (GUI.Button(new Rect(SH*0.02f, SH*0.472f, SH*0.23f , SH*0.116f), string.Empty, texDifGun) && Time.time > timeReload)
 			{
 				SelWeapon = WEAPON_TT;
 				changeWeapon();
@@ -550,6 +555,8 @@ public class PlayerRotation : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator checkHit () {
+		RaycastHit hit;
+		GameObject prefebRL = this.prefebRL;
 		Ray ray =Camera.main.ViewportPointToRay (new Vector3(0.5F,0.5f,0));
 		if(	Physics.Raycast(ray, out hit))
 		{
@@ -560,10 +567,12 @@ public class PlayerRotation : MonoBehaviour {
 					GameObject fireEffect = Instantiate(prefebFireEffect,hit.point,transform.rotation)as GameObject;
 					
 					Destroy(fireEffect,0.25f);
-					enemyPower -=1;
+					if(!enemyPowers.ContainsKey(hit.collider.gameObject))
+						enemyPowers[hit.collider.gameObject] = enemyPower;
+					enemyPowers[hit.collider.gameObject] -=1;
 					hit.collider.gameObject.animation.Play("StandingGetHit");
 					hit.collider.gameObject.animation.CrossFade("Recovery_knocked_backward", 1.2f);
-					if(enemyPower == 0)
+					if(enemyPowers[hit.collider.gameObject] == 0)
 					{
 						int randomAnim = UnityEngine.Random.Range(0,2);
 						if(randomAnim == 1)

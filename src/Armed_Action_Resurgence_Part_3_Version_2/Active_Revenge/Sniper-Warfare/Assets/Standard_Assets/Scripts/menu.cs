@@ -40,9 +40,6 @@ public class menu : MonoBehaviour
     
     public menu()
     {
-        SW = Screen.width;
-        SH = Screen.height;
-        this.rectTryMe = new Rect((float)0, (float)(Screen.height - Screen.height * 0.256f), (float)(Screen.height * 0.256f), (float)(Screen.height * 0.256f));
         this.istexTryMe = true;
     }
 
@@ -96,6 +93,9 @@ public class menu : MonoBehaviour
 	
     public virtual void OnGUI()
 	{	
+        SW = Screen.width;
+        SH = Screen.height;
+        this.rectTryMe = new Rect((float)0, (float)(Screen.height - Screen.height * 0.256f), (float)(Screen.height * 0.256f), (float)(Screen.height * 0.256f));
 		GUI.skin = mySkin;
 		#region gui
 		if(!isQuit)
