@@ -321,6 +321,11 @@ namespace UnityEngine
 		static int Size(int size) => constructing ? throw new InvalidOperationException("the screen's size is not known in a component's constructor; ask in Start") : size;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public struct Rect
 	{
 		public float x, y, width, height;

@@ -70,7 +70,7 @@ public class menu : MonoBehaviour
 		//------------------//		
 #warning "this is my function that are called first when the game is started like the texture of my main menu screen."
 		LoadMyResources();
-        Screen.sleepTimeout = -1;		
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;		
 	}
 
 
@@ -95,7 +95,7 @@ public class menu : MonoBehaviour
 	{	
         SW = Screen.width;
         SH = Screen.height;
-        this.rectTryMe = new Rect((float)0, (float)(Screen.height - Screen.height * 0.256f), (float)(Screen.height * 0.256f), (float)(Screen.height * 0.256f));
+        this.rectTryMe = new Rect(0, Screen.height - Screen.height * 0.256f, Screen.height * 0.256f, Screen.height * 0.256f);
 		GUI.skin = mySkin;
 		#region gui
 		if(!isQuit)
