@@ -285,8 +285,8 @@ public class PlayerRotation : MonoBehaviour {
 					{ 
 						if(Time.time > timeReload && countReload >= 0 && playerGunBurst>0 && SPlayerProperties.GunMachine.animation.isPlaying == false)
 						{
-							GameObject firFlame = Instantiate(gunFireFlame, gunFireFlamePos.transform.position,gunFireFlamePos.transform.rotation) as GameObject;
-							Destroy (firFlame, 0.1f);
+							GameObject fireFlame = Instantiate(gunFireFlame, gunFireFlamePos.transform.position,gunFireFlamePos.transform.rotation) as GameObject;
+							Destroy (fireFlame, 0.1f);
 							
 							StartCoroutine(CameraJerk());
 						}
@@ -462,9 +462,8 @@ public class PlayerRotation : MonoBehaviour {
 				
 				StartCoroutine(checkHit());
 				
-				float curPosY = transform.position.y + 0.05f;
 				Vector3 curPos  = character.transform.position;
-				curPos.y = curPosY;
+				curPos.y = transform.position.y + 0.05f;
 				character.transform.position = curPos;
 				
 			}
@@ -486,9 +485,8 @@ public class PlayerRotation : MonoBehaviour {
 				AudioSource.PlayClipAtPoint(TTFireSound,transform.position);
 				StartCoroutine(checkHit());
 				
-				float curPosY = transform.position.y + 0.5f;
 				Vector3 curPos  = character.transform.position;
-				curPos.y = curPosY;
+				curPos.y = transform.position.y + 0.5f;
 				character.transform.position = curPos;
 				
 				DplayerGunBurst -=1;
@@ -512,9 +510,8 @@ public class PlayerRotation : MonoBehaviour {
 				if(PlayerPrefs.GetString("SoundOn") == "True")
 				AudioSource.PlayClipAtPoint(RLFireSound,transform.position);
 				
-				float curPosY = transform.position.y + 0.05f;
 				Vector3 curPos  = character.transform.position;
-				curPos.y = curPosY;
+				curPos.y = transform.position.y + 0.05f;
 				character.transform.position = curPos;
 				
 				rlGunBurst -=1;
@@ -672,13 +669,13 @@ public class PlayerRotation : MonoBehaviour {
 		{
 			
 			if(Time.time <= timeReload){return;}
-			PlayerPrefs.SetInt("SelectedGun", 2);
+			PlayerPrefs.SetInt("SelectedGun", WEAPON_GUN);
 			PlayerPrefs.Save();
 			SPlayerProperties.GunMachine.SetActive(true);}
 		if(SelWeapon == WEAPON_TT)
 		{
 			if(Time.time <= timeReload){return;}
-			PlayerPrefs.SetInt("SelectedGun", 1);
+			PlayerPrefs.SetInt("SelectedGun", WEAPON_TT);
 			PlayerPrefs.Save();
 			SPlayerProperties.GunTT.SetActive(true);}
 	}
